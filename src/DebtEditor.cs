@@ -175,6 +175,7 @@ public class DebtEditor: MonoBehaviour
 			}
 			DebtMaster.self.debts = newDebts;
 			DebtMaster.self.SaveDebts();
+			DebtMaster.self.RemoveDebt(DebtInEdit);
 			SceneManager.LoadScene(0);
 		}
 		else

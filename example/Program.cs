@@ -18,6 +18,7 @@ public class Program
 		SceneManager.LoadScene(0);
 		for (string line = ""; line != null; line = Console.ReadLine())
 		{
+			Console.WriteLine("-- " + line);
 			try
 			{
 				Handle(line);
@@ -34,7 +35,6 @@ public class Program
 			{
 				return;
 			}
-			Console.WriteLine("-- " + line);
 			foreach (GameObject root in SceneManager.Objects)
 			{
 				Canvas canvas = root.GetComponent<Canvas>();

@@ -74,6 +74,10 @@ public class DebtEditor: MonoBehaviour
 	public void Save()
 	{
 		DebtInEdit.Header = HeaderInput.text;
+		if (SumInput.text == "")
+		{
+			SumInput.text = "0.00";
+		}
 		DebtInEdit.Sum = Mathf.Round(float.Parse(SumInput.text) * 100) / 100;
 
 		if (FreshDebt)
@@ -141,7 +145,7 @@ public class DebtEditor: MonoBehaviour
 				if (ChangeInputString[1].Length > 2)
 				{
 					ChangeInput.text = ChangeInput.text.Replace(',', '.');
-					ChangeInput.text = (Mathf.Round((float.Parse(ChangeInput.text) - 0.004f) * 100) / 100).ToString("F2");
+					ChangeInput.text = (Mathf.Round((float.Parse(ChangeInput.text, System.Globalization.CultureInfo.InvariantCulture) - 0.004f) * 100) / 100).ToString("F2");
 				}
 			}
 		}
@@ -153,7 +157,7 @@ public class DebtEditor: MonoBehaviour
 				if (SumInputString[1].Length > 2)
 				{
 					SumInput.text = SumInput.text.Replace(',', '.');
-					SumInput.text = (Mathf.Round((float.Parse(SumInput.text) - 0.004f) * 100) / 100).ToString("F2");
+					SumInput.text = (Mathf.Round((float.Parse(SumInput.text, System.Globalization.CultureInfo.InvariantCulture) - 0.004f) * 100) / 100).ToString("F2");
 				}
 			}
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 using UnityEngine;
@@ -59,6 +60,7 @@ public class DebtCounterTests
 		string screen = Run("new\nheader A\nsum 1\nsave\nopen Debt0\nheader B\nsum 7\nsave\n");
 		Assert.Contains("Debt0\n      Header: B\n      Sum: 7.00 €", screen);
 		Assert.DoesNotContain("Debt1", screen);
+		Assert.Contains("Debt0\n      Header: B\n      Sum: 0.00 €", Run("open Debt0\nsum\nsave\n"));
 	}
 
 	[Fact]
@@ -75,6 +77,18 @@ public class DebtCounterTests
 		string screen = Run("new\nsum 1.236\nchange 0.5\n");
 		Assert.Contains("Sum: [1.23]", screen);
 		Assert.Contains("Change: [0.5]", screen);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			screen = Run("new\nsum 12.345\nchange 1.236\n");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Contains("Sum: [12,34]", screen);
+		Assert.Contains("Change: [1,23]", screen);
 	}
 
 	[Fact]
